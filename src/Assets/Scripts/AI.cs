@@ -1,0 +1,4 @@
+public interface AI 
+{
+    void TakeTurn();    
+}

@@ -23,7 +23,7 @@ public class PathFindingTests
         return finder;
     }
 
-    static Vector3 At(int x, int y) => new Vector3(x * 1.1f, 0, y * 1.1f);
+    public static Vector3 At(int x, int y) => new Vector3(x * 1.1f, 0, y * 1.1f);
 
     public static string Logged(Action action)
     {

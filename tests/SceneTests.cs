@@ -113,4 +113,11 @@ public class SceneTests
         Assert.Equal(path, reached);
         Assert.False(turns.IsPlayerTurn);
     }
+
+    [Fact]
+    public void EnemiesStartOnTheOpenTileTheyPick()
+    {
+        TurnManager turns = Build("#.");
+        Assert.All(turns.e_AIs, e => Assert.True(e.transform.position == At(1, 0)));
+    }
 }

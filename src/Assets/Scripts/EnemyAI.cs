@@ -58,6 +58,7 @@ public class EnemyAI : MonoBehaviour, AI
         }
 
         // spawns the enemy on the chosen tile
+        transform.position = spawnPos;
         GameObject enemyInstance = Instantiate(enemyPrefab, spawnPos, Quaternion.identity, transform);
         enemyInstance.transform.localPosition = Vector3.zero;
     }

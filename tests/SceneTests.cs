@@ -22,8 +22,14 @@ public class SceneTests
         Program.Play(click);
     }
 
-    // a wall across row 1, open only at x = 3
-    static readonly string[] walled = { "....", "###.", "...." };
+    // a wall across row 1, open only at x = 3, with the enemies put on the given tiles
+    static TurnManager Walled(int x0, int y0, int x1, int y1)
+    {
+        TurnManager turns = Build("....", "###.", "....");
+        turns.e_AIs[0].transform.position = At(x0, y0);
+        turns.e_AIs[1].transform.position = At(x1, y1);
+        return turns;
+    }
 
     [Fact]
     public void BoardHasATileAtEachPositionAndObstaclesAboveBlockedTilesOnly()
@@ -57,9 +63,7 @@ public class SceneTests
     [Fact]
     public void ClickMovesThePlayerThenEachEnemyOneStepAlongTheShortestFreePath()
     {
-        TurnManager turns = Build(walled);
-        turns.e_AIs[0].transform.position = At(0, 2);
-        turns.e_AIs[1].transform.position = At(3, 2);
+        TurnManager turns = Walled(0, 2, 3, 2);
         Mouse(2.2f, 0, true);
         Assert.True(turns.pc.transform.position == At(2, 0));
         // both go round the wall by its gap at x = 3
@@ -72,9 +76,7 @@ public class SceneTests
     [Fact]
     public void ClickOnABlockedTileMovesNobody()
     {
-        TurnManager turns = Build(walled);
-        turns.e_AIs[0].transform.position = At(0, 2);
-        turns.e_AIs[1].transform.position = At(3, 2);
+        TurnManager turns = Walled(0, 2, 3, 2);
         string log = Logged(() => Mouse(1.55f, 1.55f, true));
         Assert.Contains("Tile is blocked by an obstacle. Movement denied.", log);
         Assert.True(turns.pc.transform.position == At(0, 0));
@@ -85,9 +87,7 @@ public class SceneTests
     [Fact]
     public void EnemyNextToThePlayerStays()
     {
-        TurnManager turns = Build(walled);
-        turns.e_AIs[0].transform.position = At(1, 0);
-        turns.e_AIs[1].transform.position = At(3, 0);
+        TurnManager turns = Walled(1, 0, 3, 0);
         Mouse(2.2f, 0, true);
         Assert.True(turns.pc.transform.position == At(2, 0));
         Assert.True(turns.e_AIs[0].transform.position == At(1, 0) && turns.e_AIs[1].transform.position == At(3, 0));

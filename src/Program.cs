@@ -16,10 +16,9 @@ public static class Program
         for (string line = Console.ReadLine(); line != null; line = Console.ReadLine())
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            float x = 0, y = 0;
             if (words.Length == 3 && (words[0] == "hover" || words[0] == "click")
-                && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
-                && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+                && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+                && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
             {
                 Input.mousePosition = new Vector3(x, y, 0);
                 Play(words[0] == "click");

@@ -34,7 +34,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return GameObject.scene.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+            return GameObject.Active<T>().FirstOrDefault();
         }
     }
 
@@ -95,6 +95,9 @@ namespace UnityEngine
         }
 
         internal bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+
+        // the components of a type on the objects active in the scene, in the scene's order
+        internal static IEnumerable<T> Active<T>() => scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>());
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
@@ -182,12 +185,12 @@ namespace UnityEngine
         // Start once on each new active behaviour, then Update on each started one, then the coroutines
         public static void Frame()
         {
-            foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b.started))
+            foreach (MonoBehaviour behaviour in GameObject.Active<MonoBehaviour>().Where(b => !b.started).ToList())
             {
                 behaviour.started = true;
                 behaviour.Call("Start");
             }
-            foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.started))
+            foreach (MonoBehaviour behaviour in GameObject.Active<MonoBehaviour>().Where(b => b.started).ToList())
             {
                 behaviour.Call("Update");
             }
@@ -215,11 +218,6 @@ namespace UnityEngine
         {
             GameObject.scene.Clear();
             Coroutine.running.Clear();
-        }
-
-        private static List<MonoBehaviour> Behaviours()
-        {
-            return GameObject.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
         }
     }
 }

@@ -1,6 +1,5 @@
 // stand-in for the Unity engine: mouse input, a top-down camera, colliders and ray casts
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -76,7 +75,7 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             float nearest = float.PositiveInfinity;
-            foreach (Collider collider in GameObject.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()))
+            foreach (Collider collider in GameObject.Active<Collider>())
             {
                 float distance = collider.Cross(ray);
                 if (distance < nearest)

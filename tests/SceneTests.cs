@@ -64,11 +64,21 @@ public class SceneTests
     public void ClickMovesThePlayerThenEachEnemyOneStepAlongTheShortestFreePath()
     {
         TurnManager turns = Walled(0, 2, 3, 2);
+        // an enemy raised by its offset keeps its height
+        turns.e_AIs[1].yOffset = 0.5f;
+        turns.e_AIs[1].transform.position += new Vector3(0, 0.5f, 0);
+        Input.mousePosition = new Vector3(1.1f, 0, 0);
+        Engine.Click();
+        while (turns.IsPlayerTurn)
+        {
+            Engine.Frame();
+        }
+        // a click in the enemies' turn is ignored
         Mouse(2.2f, 0, true);
-        Assert.True(turns.pc.transform.position == At(2, 0));
-        // both go round the wall by its gap at x = 3
+        Assert.True(turns.pc.transform.position == At(1, 0));
+        // both go round the wall by its gap at x = 3, one aiming at tile [0, 0]
         Assert.True(turns.e_AIs[0].transform.position == At(1, 2));
-        Assert.True(turns.e_AIs[1].transform.position == At(3, 1));
+        Assert.True(turns.e_AIs[1].transform.position == At(3, 1) + new Vector3(0, 0.5f, 0));
         Assert.True(turns.IsPlayerTurn);
         Assert.False(turns.pc.HasMoved());
     }
@@ -109,6 +119,8 @@ public class SceneTests
                 reached.Add(position);
             }
         }
+        // the turn ends at the last tile, not the first
+        Assert.True(turns.IsPlayerTurn);
         Engine.Frame();
         Assert.Equal(path, reached);
         Assert.False(turns.IsPlayerTurn);
@@ -119,5 +131,7 @@ public class SceneTests
     {
         TurnManager turns = Build("#.");
         Assert.All(turns.e_AIs, e => Assert.True(e.transform.position == At(1, 0)));
+        // tile [0, 0] is a tile like any other
+        Assert.DoesNotContain("No valid tiles", Logged(() => Build(".#")));
     }
 }

@@ -50,16 +50,16 @@ public class EnemyAI : MonoBehaviour, AI
             return;
         }
 
-        Vector3 spawnPos = getRandomUnblockedTile();
-        if(spawnPos == Vector3.zero)
+        Vector3? spawnPos = getRandomUnblockedTile();
+        if(spawnPos == null)
         {
             Debug.LogError("No valid tiles to spawn the enemy!");
             return;
         }
 
         // spawns the enemy on the chosen tile
-        transform.position = spawnPos;
-        GameObject enemyInstance = Instantiate(enemyPrefab, spawnPos, Quaternion.identity, transform);
+        transform.position = spawnPos.Value;
+        GameObject enemyInstance = Instantiate(enemyPrefab, spawnPos.Value, Quaternion.identity, transform);
         enemyInstance.transform.localPosition = Vector3.zero;
     }
     public void TakeTurn()
@@ -99,7 +99,7 @@ public class EnemyAI : MonoBehaviour, AI
         }
 
         // in case all adjacent tiles are blocked, the enemy stays put
-        if(bestAdjacentTile == Vector3.zero)
+        if(bestDistance == float.MaxValue)
         {
             return;
         }
@@ -177,9 +177,9 @@ public class EnemyAI : MonoBehaviour, AI
     }
 
     /// <summary>
-    /// picks a random tile center (x,z) that is NOT an obstacle, or Vector3.zero if none found.
+    /// picks a random tile center (x,z) that is NOT an obstacle, or null if none found.
     /// </summary>
-    private Vector3 getRandomUnblockedTile()
+    private Vector3? getRandomUnblockedTile()
     {
         List<Vector3> validTiles = new List<Vector3>();
         int gridW = pathfinding.obs_dat.gridWidth;
@@ -204,7 +204,7 @@ public class EnemyAI : MonoBehaviour, AI
             return new Vector3(chosen.x, chosen.y + yOffset, chosen.z);
         }
 
-        return Vector3.zero;
+        return null;
     }
 
     private System.Collections.IEnumerator FollowPath(List<Vector3> path)
@@ -212,7 +212,7 @@ public class EnemyAI : MonoBehaviour, AI
         isMoving = true;
         foreach (Vector3 waypoint in path)
         {
-            targetPosition = new Vector3(waypoint.x, waypoint.y + yOffset, waypoint.z);
+            targetPosition = waypoint;
             while (Vector3.Distance(transform.position, targetPosition) > 0.01f)
             {
                 transform.position = Vector3.MoveTowards(transform.position, targetPosition, movementSpeed * Time.deltaTime);

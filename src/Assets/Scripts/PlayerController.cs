@@ -30,6 +30,7 @@ public class PlayerController : MonoBehaviour
     private Vector3 targetPosition;
     private bool isMoving = false;
     private bool hasMoved = false;
+    private bool followingPath = false;
 
     void Start()
     {
@@ -71,8 +72,8 @@ public class PlayerController : MonoBehaviour
             return;
         }
 
-        // Continue moving if currently en route to the target.
-        if (isMoving)
+        // Continue moving if currently en route to the target set by MoveTo.
+        if (isMoving && !followingPath)
         {
             MoveToTarget();
         }
@@ -114,6 +115,7 @@ public class PlayerController : MonoBehaviour
     private IEnumerator FollowPath(List<Vector3> path)
     {
         isMoving = true;
+        followingPath = true;
         foreach(Vector3 tile in path)
         {
             targetPosition = new Vector3(tile.x + xOffset, tile.y + yOffset, tile.z + zOffset);
@@ -125,6 +127,7 @@ public class PlayerController : MonoBehaviour
         }
 
         isMoving = false;
+        followingPath = false;
         if (!hasMoved)
         {
             hasMoved = true;

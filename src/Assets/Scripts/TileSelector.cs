@@ -9,8 +9,8 @@ public class TileSelector : MonoBehaviour
 
     void Update()
     {
-        // only handle clicks when not moving
-        if (player.IsMoving())
+        // only handle clicks on the player's turn and when not moving
+        if (player.IsMoving() || TurnManager.Instance == null || !TurnManager.Instance.IsPlayerTurn)
         {
             return;
         }

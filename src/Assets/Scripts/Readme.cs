@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ReadmeBE5 : ScriptableObject
+public class Readme : ScriptableObject
 {
     public Texture2D icon;
     public string title;

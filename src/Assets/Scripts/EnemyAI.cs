@@ -134,11 +134,11 @@ public class EnemyAI : MonoBehaviour, AI
         int xIndex = Mathf.RoundToInt(worldPosition.x / spacing);
         int zIndex = Mathf.RoundToInt(worldPosition.z / spacing);
 
-        int clampedX = Mathf.Clamp(xIndex, 0, gridW - 1);
+        xIndex = Mathf.Clamp(xIndex, 0, gridW - 1);
         zIndex = Mathf.Clamp(zIndex, 0, gridH - 1);
 
         // returns the center of that grid cell
-        return new Vector3(clampedX * spacing, worldPosition.y, zIndex * spacing);
+        return new Vector3(xIndex * spacing, worldPosition.y, zIndex * spacing);
     }
 
     /// <summary>

@@ -33,7 +33,7 @@ public class PathFinding : MonoBehaviour
     {
         List<Vector3> path = new List<Vector3>();
 
-        // These are grid index‑based coordinates of the start and target tiles   BFS Initialization
+        // These are grid index-based coordinates of the start and target tiles (BFS initialization)
         Vector2Int startTile = GetGridIndices(start);
         Vector2Int targetTile = GetGridIndices(target);
 
